@@ -11,20 +11,14 @@ public class ParamsTests : World, IClassFixture<ContentServer>
 	}
 	
 	private HeliController startHeli(){
-		GameObject heli=new GameObject("heli");
-		heli.AddComponent<Rigidbody>();
-		heli.AddComponent<AudioSource>();
-		new GameObject("body").transform.parent=heli.transform;
-		HeliController hc=heli.AddComponent<HeliController>();
+		GameObject heli=Heli.build();
 		heli.SendMessage("Start");
-		return hc;
+		return heli.GetComponent<HeliController>();
 	}
 	
 	[Fact]
 	public void bundledModelParams(){
-		ctx.curModel="heli";
-		ctx.curSkill=2;
-		ctx.resourceTable["heli"]="models/heli/";
+		Heli.setContext();
 		HeliController hc=startHeli();
 		Assert.Equal(new float[]{1.1f,5.5f,0.8f,2.1f,1.9f,11},new float[]{hc.cyclicCoef,hc.tailCoef,hc.coningCoef,hc.thrustCoef,hc.pitchCoefThrust,hc.pitchThrustSpd});
 		
