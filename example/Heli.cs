@@ -23,23 +23,17 @@ public class Heli
 		hc.rocket=new GameObject("rocket");
 		hc.rocket.AddComponent<Rigidbody>();
 		hc.rocket.AddComponent<Collider>();
-		GameObject body=child(heli,"body");
-		GameObject rotor=child(body,"rotorBlades_mov");
-		rotorPart(child(rotor,"rotorBlades_rot"));
-		child(rotor,"mainrotor").AddComponent<Collider>();
-		rotorPart(child(child(body,"tailBlades_mov"),"tailBlades_rot"));
+		GameObject body=Example.child(heli,"body");
+		GameObject rotor=Example.child(body,"rotorBlades_mov");
+		rotorPart(Example.child(rotor,"rotorBlades_rot"));
+		Example.child(rotor,"mainrotor").AddComponent<Collider>();
+		rotorPart(Example.child(Example.child(body,"tailBlades_mov"),"tailBlades_rot"));
 		return heli;
-	}
-	
-	public static GameObject child(GameObject parent,string name){
-		GameObject go=new GameObject(name);
-		go.transform.parent=parent.transform;
-		return go;
 	}
 	
 	// a blade that HeliController spins and fades
 	private static void rotorPart(GameObject part){
-		GameObject blade=child(part,"blade");
+		GameObject blade=Example.child(part,"blade");
 		blade.AddComponent<MeshFilter>();
 		blade.AddComponent<Renderer>();
 	}

@@ -69,7 +69,7 @@ public class HeliTests : World
 	
 	[Fact]
 	public void crash(){
-		Heli.child(heli.transform.Find("body").gameObject,"skid").AddComponent<Collider>();
+		Example.child(heli.transform.Find("body").gameObject,"skid").AddComponent<Collider>();
 		touch("body/skid","FloorCube");
 		touch("body/rotorBlades_mov/mainrotor","tree");
 		Assert.Equal(0,ctx.crashFlag);

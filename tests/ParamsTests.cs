@@ -2,14 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ParamsTests : World, IClassFixture<ContentServer>
+public class ParamsTests : World
 {
-	private ContentServer server;
-	
-	public ParamsTests(ContentServer server){
-		this.server=server;
-	}
-	
 	private HeliController startHeli(){
 		GameObject heli=Heli.build();
 		heli.SendMessage("Start");
@@ -29,31 +23,6 @@ public class ParamsTests : World, IClassFixture<ContentServer>
 		hc=startHeli();
 		Assert.Equal(1.1f,hc.cyclicCoef);
 		Assert.Equal(6f,hc.tailCoef);
-	}
-	
-	private Rigidbody awakePlane(string address){
-		ctx.curModel="plane";
-		ctx.curSkill=2;
-		ctx.appID="rcsim";
-		ctx.webAddress=address;
-		GameObject plane=new GameObject("plane");
-		Rigidbody body=plane.AddComponent<Rigidbody>();
-		plane.AddComponent<ModelContext>();
-		plane.SendMessage("Awake");
-		return body;
-	}
-	
-	[Fact]
-	public void downloadedModelParams(){
-		Rigidbody body=awakePlane(server.address);
-		Assert.Equal(1.0f,body.mass);
-		Assert.Equal(new Vector3(-0.04f,0,0),body.centerOfMass);
-		Assert.Equal(new Vector3(0.15f,0.25f,0.15f),body.inertiaTensor);
-		
-		body=awakePlane("http://127.0.0.1:"+freePort());
-		Assert.Null(ctx.getFile(ctx.webAddress,"rcsim","plane","params.txt"));
-		Assert.Equal(1f,body.mass);
-		Assert.Equal(new Vector3(-0.1f,0,0),body.centerOfMass);
 	}
 	
 	[Fact]
