@@ -47,7 +47,24 @@ public class Plane
 		prop1.transform.localPosition=new Vector3(0.55f,0,0);
 		prop1.AddComponent<Collider>();
 		prop1.AddComponent<PropColider>();
+		wheel(plane,"nose",new Vector3(0.4f,-0.15f,0));
+		wheel(plane,"left",new Vector3(-0.05f,-0.15f,0.2f));
+		wheel(plane,"right",new Vector3(-0.05f,-0.15f,-0.2f));
 		return plane;
+	}
+	
+	// a WheelCollider with Wheel, and the visual wheel under a holder that WheelsRender moves
+	private static void wheel(GameObject plane,string name,Vector3 pos){
+		GameObject col=Example.child(plane,name+"Col");
+		col.transform.localPosition=pos;
+		col.AddComponent<WheelCollider>();
+		col.AddComponent<Wheel>();
+		GameObject holder=Example.child(plane,name+"Holder");
+		holder.transform.localPosition=pos;
+		GameObject visual=Example.child(holder,name);
+		visual.AddComponent<MeshFilter>();
+		visual.AddComponent<Renderer>();
+		visual.AddComponent<WheelsRender>();
 	}
 	
 	// a flat rectangle in its own x (chord) and z (span)
@@ -91,9 +108,11 @@ public class Plane
 	public static void report(float t){
 		Context ctx=Context.getContext();
 		GameObject plane=ctx.modelObject;
+		WheelCollider nose=plane.transform.Find("noseCol").GetComponent<WheelCollider>();
 		Vector3 chord=part(plane,"elevatorServo").localRotation*new Vector3(1,0,0);
 		Console.WriteLine("t="+t.ToString("F0")+" s  pos="+plane.transform.position+" vel="+plane.rigidbody.velocity
 			+" airSpeed="+ctx.airSpeed.ToString("F2")+" groundSpeed="+ctx.groundSpeed.ToString("F2")+" rpm="+ctx.mctx.rpm.ToString("F2")
-			+" elevator="+(Math.Atan2(chord.y,chord.x)*180/Math.PI).ToString("F1")+" deg propAlpha="+part(plane,"propeller1/propMesh").gameObject.renderer.material.color.a.ToString("F2"));
+			+" elevator="+(Math.Atan2(chord.y,chord.x)*180/Math.PI).ToString("F1")+" deg propAlpha="+part(plane,"propeller1/propMesh").gameObject.renderer.material.color.a.ToString("F2")
+			+" noseSteer="+nose.steerAngle.ToString("F1")+" noseBrake="+nose.brakeTorque.ToString("F4")+" noseHeight="+plane.transform.Find("noseHolder").localPosition.y.ToString("F3"));
 	}
 }

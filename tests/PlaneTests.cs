@@ -196,4 +196,47 @@ public class PlaneTests : World, IClassFixture<ContentServer>
 		touch(prop1.gameObject,"OnCollisionEnter",prop1,floor);
 		Assert.Equal(1,ctx.crashFlag);
 	}
+	
+	[Fact]
+	public void wheel(){
+		Example.start(plane);
+		GameObject nose=plane.transform.Find("noseCol").gameObject;
+		WheelCollider c=nose.GetComponent<WheelCollider>();
+		body.velocity=new Vector3();
+		nose.SendMessage("FixedUpdate");
+		WheelFrictionCurve fc=new WheelFrictionCurve(){extremumSlip=1,extremumValue=20000,asymptoteSlip=2,asymptoteValue=10000,stiffness=1};
+		Assert.Equal(fc,c.forwardFriction);
+		Assert.Equal(fc,c.sidewaysFriction);
+		Assert.Equal(70f,c.suspensionSpring.spring);
+		Assert.Equal(0.05f,c.suspensionSpring.targetPosition);
+		Assert.Equal(0.08f,c.suspensionDistance);
+		Assert.Equal(0.04f,c.radius);
+		Assert.Equal(0.001f,c.brakeTorque,6);
+		
+		ctx.ctl.setAxis(4,0.5f);
+		body.velocity=new Vector3(10,0,0);
+		nose.SendMessage("FixedUpdate");
+		Assert.Equal(-12.5f,c.steerAngle);
+		Assert.Equal(0.004f,c.brakeTorque,6);
+	}
+	
+	[Fact]
+	public void wheelVisual(){
+		Example.start(plane);
+		plane.transform.Find("noseCol").gameObject.SendMessage("FixedUpdate");
+		Transform holder=plane.transform.Find("noseHolder");
+		GameObject visual=holder.Find("nose").gameObject;
+		// 50 m up: full travel 0.08, adjCoef 0.01
+		visual.SendMessage("Update");
+		Assert.Equal(-0.15f-0.08f+0.01f,holder.localPosition.y,4);
+		// the collider 0.1 above the floor: down by 0.1 less the radius 0.04
+		plane.transform.position=new Vector3(0,0.25f,0);
+		visual.SendMessage("Update");
+		Assert.Equal(-0.15f-0.06f+0.01f,holder.localPosition.y,4);
+		// 60 rpm turns it by 7.2 degrees in a step
+		plane.transform.Find("noseCol").GetComponent<WheelCollider>().rpm=60;
+		visual.SendMessage("Update");
+		Vector3 d=visual.transform.localRotation*new Vector3(1,0,0);
+		Assert.Equal(7.2f,(float)(Math.Atan2(d.y,d.x)*180/Math.PI),3);
+	}
 }
