@@ -48,7 +48,7 @@ public class Heli
 		ctl.setAxis(3,t<2?0.8f:0.4f);
 		ctl.setAxis(2,t>3&&t<=3.5f?0.3f:0);
 		ctl.setAxis(4,t>5&&t<=5.5f?0.5f:0);
-		if(t==4){
+		if(Math.Abs(t-4)<0.01f){
 			ctl.setAxis(5,1);
 		}
 	}

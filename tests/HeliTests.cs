@@ -27,6 +27,8 @@ public class HeliTests : World
 	[Fact]
 	public void flight(){
 		Assert.True(fly(3,1,10).rigidbody.velocity.y>0);
+		// the steps load and move SummerDay3, whose wind the heli reads
+		Assert.Equal(new Vector3(3,0,0),ctx.windVect);
 		Assert.True(fly(3,-1,10).rigidbody.velocity.y<-2*9.81f*0.2f);
 		Assert.True(fly(2,1,20).transform.up.x>0.05f);
 		Assert.True(fly(1,1,20).transform.up.z<-0.05f);
