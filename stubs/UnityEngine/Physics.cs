@@ -43,8 +43,10 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
 			direction.Normalize();
-			if (origin.y < 0 || direction.y >= 0 || origin.y / -direction.y > maxDistance) return false;
-			hitInfo.point = origin + direction * (origin.y / -direction.y);
+			if (origin.y < 0 || direction.y >= 0) return false;
+			float distance = origin.y / -direction.y;
+			if (distance > maxDistance) return false;
+			hitInfo.point = origin + direction * distance;
 			return true;
 		}
 
