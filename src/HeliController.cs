@@ -454,10 +454,6 @@ public class HeliController : MonoBehaviour
 			setTransp(tailBlades2,1.0f);
 		}	
 		
-		if (Input.GetButtonDown("Fire1")){
-			Debug.Log("Bomb key pressed");
-  			fire();	
-		}
 		if(ctx.fire){
 			ctx.fire=false;
 			fire();	
@@ -467,6 +463,14 @@ public class HeliController : MonoBehaviour
 			Debug.Log(ctx.ctl.getAxis(5));
 			ctl.setAxis(5,0);
          	fire();	
+		}
+	}
+	
+	// a press lasts one frame, so it is read here and fired at the next fixed step
+	void Update(){
+		if (Input.GetButtonDown("Fire1")){
+			Debug.Log("Bomb key pressed");
+			ctx.fire=true;
 		}
 	}
 	

@@ -66,17 +66,17 @@ public class Propeller1 : MonoBehaviour {
         maxSpeed1 = maxSpeed * f;
         if (speedY > 2 * maxSpeed1) speedY = 2 * maxSpeed1;
         if (speedY <= maxSpeed1) {
-            if (speedY <= optSpeed) {
-                thrust = linValue(0, optSpeed, thrustZero, thrustOpt, speedY);
+            if (speedY <= optSpeed1) {
+                thrust = linValue(0, optSpeed1, thrustZero, thrustOpt, speedY);
             } else {
-                thrust = linValue(optSpeed, maxSpeed, thrustOpt, 0, speedY);
+                thrust = linValue(optSpeed1, maxSpeed1, thrustOpt, 0, speedY);
             }
         } else {
             speedY = speedY - maxSpeed1;
-            if (speedY <= optSpeed) {
-                thrust = linValue(0, optSpeed, thrustZero, thrustOpt, speedY);
+            if (speedY <= optSpeed1) {
+                thrust = linValue(0, optSpeed1, thrustZero, thrustOpt, speedY);
             } else {
-                thrust = linValue(optSpeed, maxSpeed, thrustOpt, 0, speedY);
+                thrust = linValue(optSpeed1, maxSpeed1, thrustOpt, 0, speedY);
             }
             thrust = -thrust * 0.5f;
         }

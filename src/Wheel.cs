@@ -119,31 +119,31 @@ public class Wheel : MonoBehaviour {
 		
 		
 		
-		k = ctx.curItem.getParamNum(name,0);
+		k = ctx.curItem.getParamNum(name,5);
 		if(k>GameItem.P_ERR)
 		{
 			sfc.extremumSlip = k;
 		}
 		
-		k = ctx.curItem.getParamNum(name,1);
+		k = ctx.curItem.getParamNum(name,6);
 		if(k>GameItem.P_ERR)
 		{
 			sfc.extremumValue = k;
 		}
 		
-		k = ctx.curItem.getParamNum(name,2);
+		k = ctx.curItem.getParamNum(name,7);
 		if(k>GameItem.P_ERR)
 		{
 			sfc.asymptoteSlip = k;
 		}
 		
-		k = ctx.curItem.getParamNum(name,3);
+		k = ctx.curItem.getParamNum(name,8);
 		if(k>GameItem.P_ERR)
 		{
 			sfc.asymptoteValue = k;
 		}
 		
-		k = ctx.curItem.getParamNum(name,4);
+		k = ctx.curItem.getParamNum(name,9);
 		if(k>GameItem.P_ERR)
 		{
 			sfc.stiffness = k;

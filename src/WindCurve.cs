@@ -155,6 +155,7 @@ public class WindCurve {
 				return endLevel_Renamed;
 			}
 		}
+		float r = x / duration;
 		x = x * compoundDuration / duration;
 		for (int i = 0; i < wb.Length; i++) {
 			if (x > wb[i].duration) {
@@ -164,7 +165,7 @@ public class WindCurve {
 				break;
 			}
 		}
-		v = startLevel_Renamed + (endLevel_Renamed - startLevel_Renamed) * x + amplitude_Renamed * v;
+		v = startLevel_Renamed + (endLevel_Renamed - startLevel_Renamed) * r + amplitude_Renamed * v;
 		return v;
 	}
 
@@ -583,11 +584,11 @@ public class WindCurve {
 			string name = getCmd(cmd[i]);
 
 			float[] f = getNumParams(name, cmd[i]);
-			f = expandNumbers(7, f);
 			if (f == null || f.Length < 5) {
 				debugWriteLn("WindCurve: loadFromStrings: params<4 line=" + cmd[i]);
 				return null;
 			}
+			f = expandNumbers(7, f);
 			debugWriteLn("WindCurve: loadFromStrings: " + name + " " + f[0] + " " + f[0] + " " + f[2] + " " + f[3] + " " + f[4] + " " + f[5] + " " + f[6]);
 
 			WindCurve wc = load(path, name, f[0], f[1], f[2], f[3], f[4], f[5], f[6]);
@@ -744,7 +745,7 @@ public class WindCurve {
 				if (s1.EndsWith("f")) {
 					s1 = s1.Substring(0, s1.Length - 1);
 				}
-				f[i] = System.Single.Parse(s1);
+				f[i] = System.Single.Parse(s1, System.Globalization.CultureInfo.InvariantCulture);
 
 			} catch (Exception ex) {
 			}
@@ -827,6 +828,9 @@ public class WindCurve {
 
 	public virtual void  loadTest() {
 		WindScript ws = loadScript("wind", "script1");
+		if (ws == null) {
+			return;
+		}
 		debugWriteLn("ws LOADED ==================");
 		ws.print();
 	}

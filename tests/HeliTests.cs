@@ -61,6 +61,17 @@ public class HeliTests : World
 		Assert.Equal(heli.transform.TransformDirection(15,2,0),rocket.rigidbody.velocity);
 		heli.SendMessage("FixedUpdate");
 		Assert.Same(rocket,GameObject.Find("rocket(Clone)"));
+		
+		// Fire1 down in a frame of two fixed steps fires once, at the next fixed step
+		heli.GetComponent<HeliController>().rocket.tag="shot";
+		Input.buttonDown="Fire1";
+		heli.SendMessage("FixedUpdate");
+		heli.SendMessage("FixedUpdate");
+		heli.SendMessage("Update");
+		Input.buttonDown=null;
+		Assert.Single(GameObject.FindGameObjectsWithTag("shot"));
+		heli.SendMessage("FixedUpdate");
+		Assert.Equal(2,GameObject.FindGameObjectsWithTag("shot").Length);
 	}
 	
 	private void touch(string thisName,string otherName){

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,19 @@ public class WindTests : World
 		Assert.Equal(1f,c.getValue(3));
 		Assert.Equal(1.25f,c.getValue(6.5f));
 		Assert.Equal(1.5f,c.getValue(7));
+		// levels 0 to 2 over the 8 s: half way at 4 s, on the steady 1
+		c=WindCurve.load("wind","gusts",0,1,-1,0,2);
+		Assert.Equal(2f,c.getValue(4));
+		
+		// a machine whose decimal separator is a comma reads the files the same
+		CultureInfo culture=CultureInfo.CurrentCulture;
+		CultureInfo comma=(CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator=",";
+		comma.NumberFormat.NumberGroupSeparator=".";
+		CultureInfo.CurrentCulture=comma;
+		c=WindCurve.load("wind","gusts",0,1,-1,0,0);
+		CultureInfo.CurrentCulture=culture;
+		Assert.Equal(1.25f,c.getValue(7.5f));
 		
 		Assert.Null(WindCurve.loadScript("wind","noname"));
 	}

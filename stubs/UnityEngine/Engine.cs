@@ -7,9 +7,10 @@ namespace UnityEngine {
 		public static float deltaTime = 0.02f;
 	}
 
-	// no keyboard here
+	// no keyboard here: whoever plays the engine names the button pressed in this frame, and clears it after
 	public static class Input {
-		public static bool GetButtonDown(string buttonName) { return false; }
+		public static string buttonDown;
+		public static bool GetButtonDown(string buttonName) { return buttonName == buttonDown; }
 	}
 
 	public static class Debug {
