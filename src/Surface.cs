@@ -39,7 +39,7 @@ public class Surface : MonoBehaviour {
     private float alfaDeg;
     private float alfa90;
     private float s1;
-    private float oneDeg = 0.017453292f;
+    private float oneDeg = Mathf.Deg2Rad;
     private float attackAngle;
     private int k;
     private float[] customLiftIndex180Pos = new float[] { 0, 5f, 10f, 16f, 20f, 25f, 30f, 45f, 50f, 60f, 80f, 90f, 100f, 120f, 130f, 135f, 150f, 155f, 160f, 164f, 170f, 175f, 180f };

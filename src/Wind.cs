@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 public class Wind {
-	public float oneDeg = 0.017453292f;
+	public float oneDeg = Mathf.Deg2Rad;
 
 	internal float timeSec;
 
@@ -156,7 +156,7 @@ public class Wind {
 						windVerV = -ws.winDef[j].winVerClip;
 					}
 					windVerV /= ws.winDef[j].winVerClip;
-					windVerV = ws.winDef[j].winVerDeg / 180f * (windVerV * 3.1415927f);
+					windVerV = ws.winDef[j].winVerDeg / 180f * (windVerV * Mathf.PI);
 				} else {
 					windVerV = 0;
 				}
@@ -175,7 +175,7 @@ public class Wind {
 						windHorV = -ws.winDef[j].winHorClip;
 					}
 					windHorV /= ws.winDef[j].winHorClip;
-					windHorV = ws.winDef[j].winHorDeg / 180f * (windHorV * 3.1415927f);
+					windHorV = ws.winDef[j].winHorDeg / 180f * (windHorV * Mathf.PI);
 				} else {
 					windHorV = 0;
 				}
@@ -235,13 +235,11 @@ public class Wind {
 		Quaternion rot;
 		rot = new Quaternion();
 
-		float ro = 0.017453292f;
-
 		Vector3 scale;
 		scale = new Vector3(1f, 1f, 1f);
-		rot = Quaternion.Euler(vrot.x / ro, 0f, 0f);
-		rot = rot * Quaternion.Euler(0f, vrot.y / ro, 0);
-		rot = rot * Quaternion.Euler(0f, 0f, vrot.z / ro);
+		rot = Quaternion.Euler(vrot.x / Mathf.Deg2Rad, 0f, 0f);
+		rot = rot * Quaternion.Euler(0f, vrot.y / Mathf.Deg2Rad, 0);
+		rot = rot * Quaternion.Euler(0f, 0f, vrot.z / Mathf.Deg2Rad);
 
 		m = Matrix4x4.TRS(pos, rot, scale);
 

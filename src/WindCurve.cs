@@ -532,7 +532,7 @@ public class WindCurve {
 			WindDef wdef = new WindDef();
 			wdef.name = name;
 
-			wdef.windRotVec = new Vector3(rot[0] / 180f * 3.1415927f, rot[1] / 180f * 3.1415927f, -rot[2] / 180f * 3.1415927f);
+			wdef.windRotVec = new Vector3(rot[0] / 180f * Mathf.PI, rot[1] / 180f * Mathf.PI, -rot[2] / 180f * Mathf.PI);
 			wdef.windPos = new Vector3(pos[0], pos[1], pos[2]);
 			wdef.winGen = loadFromStrings(path, winGenS);
 			wdef.winMask = loadFromStrings(path, winMaskS);

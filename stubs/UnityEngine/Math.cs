@@ -157,6 +157,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
+		public const float Deg2Rad = PI * 2 / 360;
 
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 	}
