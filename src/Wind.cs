@@ -31,7 +31,7 @@ public class Wind {
 
 	internal Context ctx;
 
-	Vector3 windVect_Renamed = new Vector3(0, 0, 0);
+	Vector3 windVect = new Vector3(0, 0, 0);
 
 	public float loadFlag;
 	public float windDir = 0f;

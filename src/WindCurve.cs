@@ -7,55 +7,55 @@ public class WindCurve {
 	public const float BASE_CURVE = 0;
 	public const float COMPOUND_CURVE = 1;
 
-	internal float type_Renamed;
-	internal float amplitude_Renamed;
-	internal float duration_Renamed = 1f;
-	internal float startLevel_Renamed;
-	internal float endLevel_Renamed;
+	internal float _type;
+	internal float _amplitude;
+	internal float _duration = 1f;
+	internal float _startLevel;
+	internal float _endLevel;
 	internal float[] ind1 = new float[]{0f, 0.5f, 1f};
 	internal float[] dat1 = new float[3];
 
 	internal WindCurve[] wb;
 	internal float compoundDuration; //duration this type of curve
 
-	internal string name_Renamed = "none";
+	internal string _name = "none";
 
-	internal float noRepeat_Renamed;
-	internal float distance_Renamed;
+	internal float _noRepeat;
+	internal float _distance;
 
-	internal float speed_Renamed;
+	internal float _speed;
 
 	private static string line = null;
 
 	public virtual float speed {
-		get { return speed_Renamed; }
-		set { speed_Renamed = value; }
+		get { return _speed; }
+		set { _speed = value; }
 	}
 
 
 	public virtual float noRepeat {
-		get { return noRepeat_Renamed; }
-		set { noRepeat_Renamed = value; }
+		get { return _noRepeat; }
+		set { _noRepeat = value; }
 	}
 
 
 	public virtual float distance {
-		get { return distance_Renamed; }
-		set { distance_Renamed = value; }
+		get { return _distance; }
+		set { _distance = value; }
 	}
 
 
 	public virtual void  update(float dt) {
-		distance_Renamed = distance_Renamed + dt * speed_Renamed;
+		_distance = _distance + dt * _speed;
 	}
 
 	public virtual void  reset() {
-		distance_Renamed = 0;
+		_distance = 0;
 	}
 
 	public virtual string name {
-		get { return name_Renamed; }
-		set { name_Renamed = value; }
+		get { return _name; }
+		set { _name = value; }
 	}
 
 	public virtual WindCurve[] baseCurves {
@@ -81,58 +81,58 @@ public class WindCurve {
 	}
 
 	public virtual float type {
-		get { return type_Renamed; }
+		get { return _type; }
 	}
 
 	public virtual float setParams(float type, float speed, float amplitude, float duration, float startLevel, float endLevel) {
-		type_Renamed = type;
-		amplitude_Renamed = amplitude;
+		_type = type;
+		_amplitude = amplitude;
 
-		speed_Renamed = speed;
+		_speed = speed;
 
 
 		if (duration == -1f) {
-			duration_Renamed = compoundDuration;
+			_duration = compoundDuration;
 		} else {
-			duration_Renamed = duration;
+			_duration = duration;
 		}
-		startLevel_Renamed = startLevel;
-		endLevel_Renamed = endLevel;
+		_startLevel = startLevel;
+		_endLevel = endLevel;
 		return 0f;
 	}
 
 	public virtual float duration {
-		get { return duration_Renamed; }
+		get { return _duration; }
 	}
 
 	public virtual float amplitude {
-		get { return amplitude_Renamed; }
+		get { return _amplitude; }
 	}
 
 	public virtual float startLevel {
-		get { return startLevel_Renamed; }
+		get { return _startLevel; }
 	}
 
 	public virtual float endLevel {
-		get { return endLevel_Renamed; }
+		get { return _endLevel; }
 	}
 
 	public virtual float getValue(float x) {
-		x += distance_Renamed;
-		if (type_Renamed == BASE_CURVE) {
+		x += _distance;
+		if (_type == BASE_CURVE) {
 			return getValueBase(x);
 		}
-		if (type_Renamed == COMPOUND_CURVE) {
+		if (_type == COMPOUND_CURVE) {
 			return getValueCompaund(x);
 		}
 		return 0f;
 	}
 
 	public virtual float getValue01(float x) {
-		if (type_Renamed == BASE_CURVE) {
+		if (_type == BASE_CURVE) {
 			return getValue01Base(x);
 		}
-		if (type_Renamed == COMPOUND_CURVE) {
+		if (_type == COMPOUND_CURVE) {
 			return getValue01Compaund(x);
 		}
 		return 0f;
@@ -140,7 +140,7 @@ public class WindCurve {
 
 	public virtual float getValueCompaund(float x) {
 		float v = 0f;
-		if (noRepeat_Renamed == 0) {
+		if (_noRepeat == 0) {
 
 			int zm = (int) (x / duration);
 			x = x - duration * zm;
@@ -150,9 +150,9 @@ public class WindCurve {
 			}
 		} else {
 			if (x < 0) {
-				return startLevel_Renamed;
+				return _startLevel;
 			} else if (x > duration) {
-				return endLevel_Renamed;
+				return _endLevel;
 			}
 		}
 		float r = x / duration;
@@ -165,7 +165,7 @@ public class WindCurve {
 				break;
 			}
 		}
-		v = startLevel_Renamed + (endLevel_Renamed - startLevel_Renamed) * r + amplitude_Renamed * v;
+		v = _startLevel + (_endLevel - _startLevel) * r + _amplitude * v;
 		return v;
 	}
 
@@ -175,7 +175,7 @@ public class WindCurve {
 	}
 
 	public virtual float getValueBase(float x) {
-		if (noRepeat_Renamed == 0) {
+		if (_noRepeat == 0) {
 
 			int zm = (int) (x / duration);
 			x = x - duration * zm;
@@ -185,13 +185,13 @@ public class WindCurve {
 			}
 		} else {
 			if (x < 0) {
-				return startLevel_Renamed;
+				return _startLevel;
 			} else if (x > duration) {
-				return endLevel_Renamed;
+				return _endLevel;
 			}
 		}
 		x = x / duration;
-		float v = startLevel_Renamed + (endLevel_Renamed - startLevel_Renamed) * x + amplitude_Renamed * getValue01Base(x);
+		float v = _startLevel + (_endLevel - _startLevel) * x + _amplitude * getValue01Base(x);
 		return v;
 	}
 
@@ -797,8 +797,8 @@ public class WindCurve {
 		if (s == null) {
 			s = string.Empty;
 		}
-		debugWriteLn(s + " WindCurve name=" + name + " type=" + type + " spd=" + speed_Renamed + " amp=" + amplitude + " dur=" + duration + " sl=" + startLevel + " el=" + endLevel + " dist=" + distance + " noRepeat=" + noRepeat);
-		if (type_Renamed == BASE_CURVE) {
+		debugWriteLn(s + " WindCurve name=" + name + " type=" + type + " spd=" + _speed + " amp=" + amplitude + " dur=" + duration + " sl=" + startLevel + " el=" + endLevel + " dist=" + distance + " noRepeat=" + noRepeat);
+		if (_type == BASE_CURVE) {
 			debugWrite(s + " ind=");
 			for (int i = 0; i < ind1.Length; i++) {
 				debugWrite(ind1[i] + " ");
@@ -809,7 +809,7 @@ public class WindCurve {
 				debugWrite(dat1[i] + " ");
 			}
 			debugWriteLn(string.Empty);
-		} else if (type_Renamed == COMPOUND_CURVE) {
+		} else if (_type == COMPOUND_CURVE) {
 			for (int i = 0; i < wb.Length; i++) {
 				wb[i].print(s + "   ");
 			}
