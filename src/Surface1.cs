@@ -457,18 +457,18 @@ public class Surface1 : MonoBehaviour {
 		MeshFilter mf = GetComponent<MeshFilter>();
 		Mesh mesh = mf.sharedMesh;
 		
-		Vector3[] vertices = mesh.vertices as Vector3[];
+		Vector3[] vertices = mesh.vertices;
 		int maxVertices =  mesh.vertexCount;
 		
 		for (int c = 0; c < maxVertices; c++) 
 		{
 			
-			if((float)vertices[c].x<lX){lX = (float)vertices[c].x;}
-			if((float)vertices[c].x>hX){hX = (float)vertices[c].x;}
-			if((float)vertices[c].y<lY){lY = (float)vertices[c].y;}
-			if((float)vertices[c].y>hY){hY = (float)vertices[c].y;}
-			if((float)vertices[c].z<lZ){lZ = (float)vertices[c].z;}
-			if((float)vertices[c].z>hZ){hZ = (float)vertices[c].z;}
+			if(vertices[c].x<lX){lX = vertices[c].x;}
+			if(vertices[c].x>hX){hX = vertices[c].x;}
+			if(vertices[c].y<lY){lY = vertices[c].y;}
+			if(vertices[c].y>hY){hY = vertices[c].y;}
+			if(vertices[c].z<lZ){lZ = vertices[c].z;}
+			if(vertices[c].z>hZ){hZ = vertices[c].z;}
 		}
 		
 		lY = hY;
@@ -520,7 +520,7 @@ public class Surface1 : MonoBehaviour {
 		
 		for(int i=0;i<lInd.Length;i++)
 		{
-			if(angle<(float)lInd[i])
+			if(angle<lInd[i])
 			{
 				
 				float z = (lData[i]-lData[i-1])/(lInd[i]-lInd[i-1]);
@@ -558,7 +558,7 @@ public class Surface1 : MonoBehaviour {
 		
 		for(int i=0;i<lInd.Length;i++)
 		{
-			if(angle<(float)lInd[i])
+			if(angle<lInd[i])
 			{
 				float z = (lData[i]-lData[i-1])/(lInd[i]-lInd[i-1]);
 				liftCoefA = lData[i-1]+(angle-lInd[i-1])*z;

@@ -768,7 +768,7 @@ public class WindCurve {
 
 		StringReader sr = new StringReader(txt.text); // read file frome string
 
-		if ((object) sr == null) {
+		if (sr == null) {
 			// if no file
 			return null;
 		}
