@@ -103,20 +103,17 @@ public class Surface : MonoBehaviour {
             localLiftVect = -localLiftVect;
         }
         localDragVect = localSpeedVect;
-        float h3 = (1 - Math.Abs(alfa90) / 90);
-        float s1 = h3;
-        float s3 = h3;
-        if (liftPosXLocked == 1) s1 = 1;
-        if (liftPosZLocked == 1) s3 = 1;
-        float s = liftPosXCoef;
-        float s33 = liftPosZCoef;
+        float liftPosXScale = (1 - Math.Abs(alfa90) / 90);
+        float liftPosZScale = liftPosXScale;
+        if (liftPosXLocked == 1) liftPosXScale = 1;
+        if (liftPosZLocked == 1) liftPosZScale = 1;
 
         localLiftPos = new Vector3(localSpeedVectNorml.x, 0, localSpeedVectNorml.z);
         localLiftPos.Normalize();
 
-        localLiftPos.x = -localLiftPos.x * lX * s1 * s + centerMove.x;
+        localLiftPos.x = -localLiftPos.x * lX * liftPosXScale * liftPosXCoef + centerMove.x;
         localLiftPos.y = 0;
-        localLiftPos.z = -localLiftPos.z * lZ * s3 * s33 + centerMove.z;
+        localLiftPos.z = -localLiftPos.z * lZ * liftPosZScale * liftPosZCoef + centerMove.z;
 
 
         float liftCoef1;
@@ -126,13 +123,13 @@ public class Surface : MonoBehaviour {
         dragCoef1 = getDragCoefV4(attackAngle);
 
         mySpeedMs = localSpeedVect.magnitude;
-        float liftCoef1f = liftCoef * 0.3f * ctx.mctx.liftCoef;
-        float dragCoef1f = dragCoef * 0.3f * ctx.mctx.dragCoef;
-        float inducedDragCoef1f = inducedDragCoef * 0.3f * ctx.mctx.inducedDragCoef;
+        float liftScale = liftCoef * 0.3f * ctx.mctx.liftCoef;
+        float dragScale = dragCoef * 0.3f * ctx.mctx.dragCoef;
+        float inducedDragScale = inducedDragCoef * 0.3f * ctx.mctx.inducedDragCoef;
 
 
-        lift = wingSize * mySpeedMs * mySpeedMs * liftCoef1f * liftCoef1;
-        drag = wingSize * mySpeedMs * mySpeedMs * (dragCoef1f * dragCoef1 + inducedDragCoef1f * 0.04f);
+        lift = wingSize * mySpeedMs * mySpeedMs * liftScale * liftCoef1;
+        drag = wingSize * mySpeedMs * mySpeedMs * (dragScale * dragCoef1 + inducedDragScale * 0.04f);
         localLiftVect.Normalize();
         localDragVect.Normalize();
         localLiftVect = localLiftVect * lift;

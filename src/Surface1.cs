@@ -253,26 +253,24 @@ public class Surface1 : MonoBehaviour {
 		
 		localDragVect = localSpeedVect;
 		
-		float s = 1-Math.Abs(alfa90)/90F;
+		float liftPosXScale = 1-Math.Abs(alfa90)/90F;
 		
-		float s1 = s;
+		float liftPosZScale = liftPosXScale;
 		
 		if(liftPosXLocked==1)
 		{
-			s = 1;
+			liftPosXScale = 1;
 		}
 		if(liftPosZLocked==1)
 		{
-			s1 = 1;
+			liftPosZScale = 1;
 		}
-		float k1 = liftPosXCoef;
-		float k3 = liftPosZCoef;
 		
 		localLiftPos = new Vector3(localSpeedVectNorml.x,0,localSpeedVectNorml.z);
 		localLiftPos.Normalize();
-		localLiftPos.x = -localLiftPos.x*lX*s*k1 + centerMove.x;
+		localLiftPos.x = -localLiftPos.x*lX*liftPosXScale*liftPosXCoef + centerMove.x;
 		localLiftPos.y = 0;
-		localLiftPos.z = -localLiftPos.z*lZ*s1*k3 + centerMove.z;
+		localLiftPos.z = -localLiftPos.z*lZ*liftPosZScale*liftPosZCoef + centerMove.z;
 		
 
 		
@@ -282,10 +280,10 @@ public class Surface1 : MonoBehaviour {
 		
 		mySpeedMs = localSpeedVect.magnitude;
 		
-		float k = liftCoef*0.3F*ctx.mctx.liftCoef;
+		float liftScale = liftCoef*0.3F*ctx.mctx.liftCoef;
 		
 		
-		lift = (wingSize*mySpeedMs*mySpeedMs*(k)*liftCoef1);
+		lift = (wingSize*mySpeedMs*mySpeedMs*liftScale*liftCoef1);
 		
 		localLiftVect.Normalize();
 		localDragVect.Normalize();
@@ -391,26 +389,24 @@ public class Surface1 : MonoBehaviour {
 		
 		localDragVect = localSpeedVect;
 		
-		float s = 1-Math.Abs(alfa90)/90F;
+		float liftPosXScale = 1-Math.Abs(alfa90)/90F;
 		
-		float s1 = s;
+		float liftPosZScale = liftPosXScale;
 		
 		if(liftPosXLocked==1)
 		{
-			s = 1;
+			liftPosXScale = 1;
 		}
 		if(liftPosZLocked==1)
 		{
-			s1 = 1;
+			liftPosZScale = 1;
 		}
-		float k1 = liftPosXCoef;
-		float k3 = liftPosZCoef;
 		
 		localLiftPos = new Vector3(localSpeedVectNorml.x,0,localSpeedVectNorml.z);
 		localLiftPos.Normalize();
-		localLiftPos.x = -localLiftPos.x*lX*s*k1 + centerMove.x;
+		localLiftPos.x = -localLiftPos.x*lX*liftPosXScale*liftPosXCoef + centerMove.x;
 		localLiftPos.y = 0;
-		localLiftPos.z = -localLiftPos.z*lZ*s1*k3 + centerMove.z;
+		localLiftPos.z = -localLiftPos.z*lZ*liftPosZScale*liftPosZCoef + centerMove.z;
 		
 		
 	
@@ -422,12 +418,12 @@ public class Surface1 : MonoBehaviour {
 		
 		mySpeedMs = localSpeedVect.magnitude;
 		
-		float k = liftCoef*0.3F*ctx.mctx.liftCoef;
-		float k2 = dragCoef*0.3F*ctx.mctx.dragCoef;
-		float k4 = inducedDragCoef*0.3F*ctx.mctx.inducedDragCoef;
+		float liftScale = liftCoef*0.3F*ctx.mctx.liftCoef;
+		float dragScale = dragCoef*0.3F*ctx.mctx.dragCoef;
+		float inducedDragScale = inducedDragCoef*0.3F*ctx.mctx.inducedDragCoef;
 
-		lift = (wingSize*mySpeedMs*mySpeedMs*(k)*liftCoef1);
-		drag = (wingSize*mySpeedMs*mySpeedMs*(k2*dragCoef1+ k4*0.04F));
+		lift = (wingSize*mySpeedMs*mySpeedMs*liftScale*liftCoef1);
+		drag = (wingSize*mySpeedMs*mySpeedMs*(dragScale*dragCoef1+ inducedDragScale*0.04F));
 		
 		localLiftVect.Normalize();
 		localDragVect.Normalize();
@@ -553,7 +549,7 @@ public class Surface1 : MonoBehaviour {
 		}				
 		
 		
-		float liftCoefA = 0;
+		float dragCoefA = 0;
 		
 		
 		for(int i=0;i<lInd.Length;i++)
@@ -561,11 +557,11 @@ public class Surface1 : MonoBehaviour {
 			if(angle<lInd[i])
 			{
 				float z = (lData[i]-lData[i-1])/(lInd[i]-lInd[i-1]);
-				liftCoefA = lData[i-1]+(angle-lInd[i-1])*z;
-				return liftCoefA;
+				dragCoefA = lData[i-1]+(angle-lInd[i-1])*z;
+				return dragCoefA;
 			}
 		}
-		return liftCoefA;
+		return dragCoefA;
 	}
 	
 	
