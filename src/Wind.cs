@@ -106,7 +106,7 @@ public class Wind {
 			Vector3 windAngles;
 
 			Vector3 windSpd = new Vector3(0, 0, 0);
-			Vector3 windVertext = new Vector3(0, 0, 0);
+			Vector3 windSum = new Vector3(0, 0, 0);
 
 			for (int j = 0; j < ws.winDef.Length; j++) {
 
@@ -210,13 +210,13 @@ public class Wind {
 
 				windSpd = windRot2.MultiplyVector(windSpd);
 
-				windVertext += windSpd;
+				windSum += windSpd;
 
 			}
 
-			windVertext = windRot.MultiplyVector(windVertext);
+			windSum = windRot.MultiplyVector(windSum);
 
-			return windVertext;
+			return windSum;
 		} catch (Exception ex) {
 			return zeroVect;
 		}
